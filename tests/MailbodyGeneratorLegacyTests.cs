@@ -14,9 +14,9 @@ public class MailbodyGeneratorLegacyTests
         return (string)WorkflowInvoker.Invoke(new MailbodyGeneratorLegacy.MailbodyGeneratorLegacy(), inputs)["out_BodyText"];
     }
 
-    private static Namespace_a9cc.MailbodyGeneratorLegacy_Expressions Root()
+    private static MailbodyGeneratorLegacy.MailbodyGeneratorLegacy_Expressions Root()
     {
-        return new Namespace_a9cc.MailbodyGeneratorLegacy_Expressions(new MailbodyGeneratorLegacy.MailbodyGeneratorLegacy());
+        return new MailbodyGeneratorLegacy.MailbodyGeneratorLegacy_Expressions(new MailbodyGeneratorLegacy.MailbodyGeneratorLegacy());
     }
 
     [Fact]

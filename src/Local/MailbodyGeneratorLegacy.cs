@@ -186,7 +186,7 @@ namespace MailbodyGeneratorLegacy
                 },
             });
             this.Implementation = () => GetImplementation();
-            System.Activities.Expressions.CompiledExpressionInvoker.SetCompiledExpressionRootForImplementation(this, new Namespace_a9cc.MailbodyGeneratorLegacy_Expressions(this));
+            System.Activities.Expressions.CompiledExpressionInvoker.SetCompiledExpressionRootForImplementation(this, new MailbodyGeneratorLegacy_Expressions(this));
             this.IdRefDictionary = new System.Collections.Generic.Dictionary<object, string>();
         }
 

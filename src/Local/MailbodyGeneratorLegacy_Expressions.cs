@@ -1,7 +1,7 @@
 using System.Activities;
 using System.Collections.Generic;
 
-namespace Namespace_a9cc
+namespace MailbodyGeneratorLegacy
 {
     // The compiled expression root of MailbodyGeneratorLegacy: each Visual Basic expression of the activity,
     // with whether it is a reference, the locations it reads, and its meaning written in C#.
