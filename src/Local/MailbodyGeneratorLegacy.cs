@@ -220,7 +220,7 @@ namespace MailbodyGeneratorLegacy
                                         {
                                             new System.Activities.Statements.If
                                             {
-                                                Condition = new System.Activities.InArgument<System.Boolean>((System.Activities.Activity<System.Boolean>)(new Microsoft.VisualBasic.Activities.VisualBasicValue<System.Boolean>("__MailbodyGeneratorLegacy.MailbodyGeneratorLegacy__.CompilationFlags.EnableCurrentDirectoryWrapper"))),
+                                                Condition = new System.Activities.InArgument<System.Boolean>(new Microsoft.VisualBasic.Activities.VisualBasicValue<System.Boolean>("__MailbodyGeneratorLegacy.MailbodyGeneratorLegacy__.CompilationFlags.EnableCurrentDirectoryWrapper")),
                                                 Then = new System.Activities.Statements.Sequence
                                                 {
                                                     Activities = 
@@ -237,7 +237,7 @@ namespace MailbodyGeneratorLegacy
                                                                 },
                                                                 EvaluationOrder = -1,
                                                             },
-                                                            Value = new System.Activities.InArgument<System.String>((System.Activities.Activity<System.String>)(new Microsoft.VisualBasic.Activities.VisualBasicValue<System.String>("____currentDirectory____"))),
+                                                            Value = new System.Activities.InArgument<System.String>(new Microsoft.VisualBasic.Activities.VisualBasicValue<System.String>("____currentDirectory____")),
                                                             DisplayName = "Assign",
                                                         },
                                                     },
@@ -262,7 +262,7 @@ namespace MailbodyGeneratorLegacy
                             {
                                 new System.Activities.Statements.If
                                 {
-                                    Condition = new System.Activities.InArgument<System.Boolean>((System.Activities.Activity<System.Boolean>)(new Microsoft.VisualBasic.Activities.VisualBasicValue<System.Boolean>("__MailbodyGeneratorLegacy.MailbodyGeneratorLegacy__.CompilationFlags.EnableCurrentDirectoryWrapper"))),
+                                    Condition = new System.Activities.InArgument<System.Boolean>(new Microsoft.VisualBasic.Activities.VisualBasicValue<System.Boolean>("__MailbodyGeneratorLegacy.MailbodyGeneratorLegacy__.CompilationFlags.EnableCurrentDirectoryWrapper")),
                                     Then = new System.Activities.Statements.Sequence
                                     {
                                         Activities = 
@@ -279,7 +279,7 @@ namespace MailbodyGeneratorLegacy
                                                     },
                                                     EvaluationOrder = -1,
                                                 },
-                                                Value = new System.Activities.InArgument<System.String>((System.Activities.Activity<System.String>)(new Microsoft.VisualBasic.Activities.VisualBasicValue<System.String>("System.Environment.CurrentDirectory"))),
+                                                Value = new System.Activities.InArgument<System.String>(new Microsoft.VisualBasic.Activities.VisualBasicValue<System.String>("System.Environment.CurrentDirectory")),
                                                 DisplayName = "Assign",
                                             },
                                             new System.Activities.Statements.Assign
@@ -294,7 +294,7 @@ namespace MailbodyGeneratorLegacy
                                                     },
                                                     EvaluationOrder = -1,
                                                 },
-                                                Value = new System.Activities.InArgument<System.String>((System.Activities.Activity<System.String>)(new Microsoft.VisualBasic.Activities.VisualBasicValue<System.String>("System.IO.Path.Combine(new System.IO.FileInfo(System.Type.GetType(\"MailbodyGeneratorLegacy.MailbodyGeneratorLegacy, MailbodyGeneratorLegacy\").Assembly.Location).Directory.FullName, \"\".Replace(\"\\\"C, System.IO.Path.DirectorySeparatorChar))"))),
+                                                Value = new System.Activities.InArgument<System.String>(new Microsoft.VisualBasic.Activities.VisualBasicValue<System.String>("System.IO.Path.Combine(new System.IO.FileInfo(System.Type.GetType(\"MailbodyGeneratorLegacy.MailbodyGeneratorLegacy, MailbodyGeneratorLegacy\").Assembly.Location).Directory.FullName, \"\".Replace(\"\\\"C, System.IO.Path.DirectorySeparatorChar))")),
                                                 DisplayName = "Assign",
                                             },
                                         },
@@ -329,7 +329,7 @@ namespace MailbodyGeneratorLegacy
                                                         },
                                                         EvaluationOrder = -1,
                                                     },
-                                                    Value = new System.Activities.InArgument<System.String>((System.Activities.Activity<System.String>)(new Microsoft.VisualBasic.Activities.VisualBasicValue<System.String>(@"""Vedrørende "" + in_ProcessName + ""<br><br>Kære "" + in_ReceiverName + ""<br><br>"" + in_BodyText + ""<br><br>Venlig hilsen<br>TALDAVIO<br><br><font size='2' color='black'><strong>*Denne e-mail er autogenereret og kan ikke besvares. Oplever du fejl, eller har du spørgsmål til produktet, kan TALDAVIO support & DevOps team kontaktes på mail: Support@taldavio.example</strong></font>"""))),
+                                                    Value = new System.Activities.InArgument<System.String>(new Microsoft.VisualBasic.Activities.VisualBasicValue<System.String>(@"""Vedrørende "" + in_ProcessName + ""<br><br>Kære "" + in_ReceiverName + ""<br><br>"" + in_BodyText + ""<br><br>Venlig hilsen<br>TALDAVIO<br><br><font size='2' color='black'><strong>*Denne e-mail er autogenereret og kan ikke besvares. Oplever du fejl, eller har du spørgsmål til produktet, kan TALDAVIO support & DevOps team kontaktes på mail: Support@taldavio.example</strong></font>""")),
                                                     DisplayName = "Assign",
                                                 },
                                                 "Assign_2"),
@@ -342,7 +342,7 @@ namespace MailbodyGeneratorLegacy
                         },
                         Finally = new System.Activities.Statements.If
                         {
-                            Condition = new System.Activities.InArgument<System.Boolean>((System.Activities.Activity<System.Boolean>)(new Microsoft.VisualBasic.Activities.VisualBasicValue<System.Boolean>("__MailbodyGeneratorLegacy.MailbodyGeneratorLegacy__.CompilationFlags.EnableCurrentDirectoryWrapper"))),
+                            Condition = new System.Activities.InArgument<System.Boolean>(new Microsoft.VisualBasic.Activities.VisualBasicValue<System.Boolean>("__MailbodyGeneratorLegacy.MailbodyGeneratorLegacy__.CompilationFlags.EnableCurrentDirectoryWrapper")),
                             Then = new System.Activities.Statements.Sequence
                             {
                                 Activities = 
@@ -359,7 +359,7 @@ namespace MailbodyGeneratorLegacy
                                             },
                                             EvaluationOrder = -1,
                                         },
-                                        Value = new System.Activities.InArgument<System.String>((System.Activities.Activity<System.String>)(new Microsoft.VisualBasic.Activities.VisualBasicValue<System.String>("____currentDirectory____"))),
+                                        Value = new System.Activities.InArgument<System.String>(new Microsoft.VisualBasic.Activities.VisualBasicValue<System.String>("____currentDirectory____")),
                                         DisplayName = "Assign",
                                     },
                                 },
